@@ -54,11 +54,11 @@ void AsrLibDllGetVersion(uint64_t *major, uint64_t *minor, uint64_t *release, ui
 int AsrLibDllInit(void)
 {
     FILE *state = fopen(state_path(), "r");
-    int port, port_pin, value, *pin;
+    int port, index, port_pin, value, *pin;
     backlight = BACKLIGHT_START;
     for (port = 0; port < PORTS; port++)
-        for (port_pin = 0; port_pin < PINS; port_pin++)
-            pins[port][port_pin] = GPIO_INPUT_LOW;
+        for (index = 0; index < PINS; index++)
+            pins[port][index] = GPIO_INPUT_LOW;
     if (state) {
         if (fscanf(state, "backlight %d", &backlight) != 1)
             backlight = BACKLIGHT_START;
